@@ -23,6 +23,10 @@ public class Listener : MonoBehaviour {
 	/// </summary>
 	public Button[] backandForwardButton;
 	public Sprite[][] partofCharacters;
+	/// <summary>
+	/// The renderers of each player's parts, in the order of a character's entry in partofCharacters.
+	/// </summary>
+	public SpriteRenderer[] leftPlayerRenderers, rightPlayerRenderers;
 	public SpriteRenderer representation;
 	public Sprite[] rep;
 	public Image player;
@@ -197,6 +201,20 @@ public class Listener : MonoBehaviour {
 				Debug.LogError ("Music Gameobject has not been found");
 			}
 			GlobalValues.hasGamestarted = true;
+		}
+	}
+
+	// Receives changeOnePlayer: dresses the left player as the given character
+	public void changeOnePlayer(int character){
+		for (int i = 0; i < leftPlayerRenderers.Length; i++) {
+			leftPlayerRenderers [i].sprite = partofCharacters [character] [i];
+		}
+	}
+
+	// Receives changeTwoPlayer: dresses the right player as the given character
+	public void changeTwoPlayer(int character){
+		for (int i = 0; i < rightPlayerRenderers.Length; i++) {
+			rightPlayerRenderers [i].sprite = partofCharacters [character] [i];
 		}
 	}
 

@@ -13,6 +13,9 @@ public class Purchasing : MonoBehaviour {
 	public Text purchasingDescription;
 	public Text userCoin;
 
+	void Start () {
+		userCoin.text = PlayerPrefs.GetInt ("userCoin", 0).ToString();
+	}
 
 	public void purchaseit()
 	{
