@@ -7,7 +7,6 @@ public class Movement : MonoBehaviour {
 	public float min, max;
 
 	void Start () {
-		jointMotorObj = new JointMotor2D ();
 		hingeJointObj = GetComponent <HingeJoint2D> ();
 		// JointMotor2D is a struct, so speed changes only apply once assigned back to hinge.motor.
 		jointMotorObj = hingeJointObj.motor;

@@ -9,7 +9,6 @@ public class RestoreForces : MonoBehaviour {
 
 	void Start () {
 		ballCollider = ball.GetComponent<Collider2D> ();
-		direction = new Vector2 ();
 	}
 
 	// Re-enable ball collisions once the ball has passed the player
