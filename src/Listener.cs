@@ -36,7 +36,6 @@ public class Listener : MonoBehaviour {
 	public GameObject panel,ready, pauseGamepanel,characterPanel, levelPanel, gameEndPanel,videoPanel;
 	public Text selectSecondPlayer, charCoinPrice, levelCoinPrice, purchasingDescription;
 	bool islockPanelactive;
-	int temp;
 	bool ischoosingsecondCharacter;
 	public GameObject characterLockPanel, backgroundLockPanel;
 	public AudioClip gameclip;
