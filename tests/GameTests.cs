@@ -1,5 +1,5 @@
-// One test a job of the design, then the rules the jobs rest on. The scripts share static state, so
-// all tests sit in this one class, which xunit runs one test at a time.
+// One test for each thing the game does, then the rules those rest on. The scripts share static
+// state, so all tests sit in this one class, which xunit runs one test at a time.
 using System;
 using System.IO;
 using System.Linq;
